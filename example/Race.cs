@@ -15,14 +15,14 @@ public static class Race
 
 	public static void Main(string[] args)
 	{
-		Load(args);
+		LoadScene(args);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 			Command(line);
 	}
 
 	// Loads the race scene, with PlayerPrefs given as key=value.
-	public static void Load(params string[] prefs)
+	public static void LoadScene(params string[] prefs)
 	{
 		GameObject.scene.Clear();
 		started.Clear();

@@ -18,7 +18,7 @@ public class RaceTests
 	{
 		Console.SetOut(output);
 		output.GetStringBuilder().Clear();
-		Race.Load(prefs.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+		Race.LoadScene(prefs.Split(' ', StringSplitOptions.RemoveEmptyEntries));
 		return Effects(input);
 	}
 
@@ -64,7 +64,7 @@ public class RaceTests
 		Assert.Equal(24, Play("DualOn=True", "wait 4.25").Count(e => e.StartsWith("draw ")));
 	}
 
-	static string[] Placed(string[] effects)
+	static string[] Clones(string[] effects)
 	{
 		return effects.Where(e => e.Contains("(Clone)")).Select(e => Regex.Replace(e, "track[0-2]", "track")).ToArray();
 	}
@@ -72,8 +72,8 @@ public class RaceTests
 	[Fact]
 	public void EndlessTrackPlacesAPieceAndTheNextMarkerAtEachMarker()
 	{
-		Assert.Equal(new[] { "instantiate track(Clone) at (0, 0, 1803.805)", "instantiate finishline1(Clone) at (0, 0, 1743.095)" }, Placed(Play("", "wait 1.75")));
-		Assert.Equal(new[] { "finishline1(Clone) collider enabled False", "instantiate track(Clone) at (0, 0, 2033.559)", "instantiate finishline1(Clone) at (0, 0, 1972.849)" }, Placed(Effects("trigger finishline1(Clone)")));
+		Assert.Equal(new[] { "instantiate track(Clone) at (0, 0, 1803.805)", "instantiate finishline1(Clone) at (0, 0, 1743.095)" }, Clones(Play("", "wait 1.75")));
+		Assert.Equal(new[] { "finishline1(Clone) collider enabled False", "instantiate track(Clone) at (0, 0, 2033.559)", "instantiate finishline1(Clone) at (0, 0, 1972.849)" }, Clones(Effects("trigger finishline1(Clone)")));
 	}
 
 	[Fact]
@@ -81,8 +81,8 @@ public class RaceTests
 	{
 		Play("", "wait 1.75", "trigger finishline1(Clone)");
 		var destroyed = Effects("trigger finishline1(Clone)", "trigger finishline1(Clone)").Where(e => e.StartsWith("destroy"));
-		Assert.Equal(new[] { "destroy track(Clone) at (0, 0, 1803.805)", "destroy track(Clone) at (0, 0, 2033.559)" }, Placed(destroyed.ToArray()));
-		Assert.Empty(Placed(Effects("trigger checkpoint")));
+		Assert.Equal(new[] { "destroy track(Clone) at (0, 0, 1803.805)", "destroy track(Clone) at (0, 0, 2033.559)" }, Clones(destroyed.ToArray()));
+		Assert.Empty(Clones(Effects("trigger checkpoint")));
 	}
 
 	[Fact]
