@@ -27,8 +27,8 @@ public static class Race
 		GameObject.scene.Clear();
 		started.Clear();
 		PlayerPrefs.DeleteAll();
-		foreach (var pref in prefs)
-			PlayerPrefs.SetString(pref.Split('=')[0], pref.Split('=')[1]);
+		foreach (var pref in prefs.Select(p => p.Split('=')))
+			PlayerPrefs.SetString(pref[0], pref[1]);
 		Time.time = Time.timeSinceLevelLoad = 0;
 		Screen.width = 1280;
 		Screen.height = 800;
