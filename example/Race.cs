@@ -91,6 +91,10 @@ public static class Race
 				Input.click = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
 				Frame();
 				break;
+			case "screen":
+				Screen.width = int.Parse(words[1]);
+				Screen.height = int.Parse(words[2]);
+				break;
 			case "turn":
 				car.transform.eulerAngles = new Vector3(0, float.Parse(rest), 0);
 				break;

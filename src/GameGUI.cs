@@ -279,48 +279,48 @@ public class GameGUI : MonoBehaviour
 						// grows 20. The counter advances once per OnGUI call, and twice per call
 						// in dual mode. OnGUI runs more than once per frame, so growth speed
 						// depends on event count.
-						GUI.DrawTexture(new Rect(Screen.width * 0.650f - this.oneI / 2, Screen.height * 0.400f - this.oneI / 2, Screen.width * 0.1f + this.oneI, Screen.height * 0.1f + this.oneI++), this.threeTexture);
-						GUI.DrawTexture(new Rect(Screen.width * 0.250f - this.oneI / 2, Screen.height * 0.400f - this.oneI / 2, Screen.width * 0.1f + this.oneI, Screen.height * 0.1f + this.oneI++), this.threeTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.650f - this.oneI / 2, native_height * 0.400f - this.oneI / 2, native_width * 0.1f + this.oneI, native_height * 0.1f + this.oneI++), this.threeTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.250f - this.oneI / 2, native_height * 0.400f - this.oneI / 2, native_width * 0.1f + this.oneI, native_height * 0.1f + this.oneI++), this.threeTexture);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect(Screen.width * 0.450f - this.oneI / 2, Screen.height * 0.400f - this.oneI / 2, Screen.width * 0.1f + this.oneI, Screen.height * 0.1f + this.oneI++), this.threeTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.450f - this.oneI / 2, native_height * 0.400f - this.oneI / 2, native_width * 0.1f + this.oneI, native_height * 0.1f + this.oneI++), this.threeTexture);
 					}
 				}
 				else if(Time.timeSinceLevelLoad > 1 && Time.timeSinceLevelLoad < 2)
 				{
 					if(PlayerPrefs.GetString("DualOn") == "True")
 					{
-						GUI.DrawTexture(new Rect(Screen.width * 0.650f - this.secondI / 2, Screen.height * 0.400f - this.secondI / 2, Screen.width * 0.1f + this.secondI, Screen.height * 0.1f + this.secondI++), this.twoTexture);
-						GUI.DrawTexture(new Rect(Screen.width * 0.250f - this.secondI / 2, Screen.height * 0.400f - this.secondI / 2, Screen.width * 0.1f + this.secondI, Screen.height * 0.1f + this.secondI++), this.twoTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.650f - this.secondI / 2, native_height * 0.400f - this.secondI / 2, native_width * 0.1f + this.secondI, native_height * 0.1f + this.secondI++), this.twoTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.250f - this.secondI / 2, native_height * 0.400f - this.secondI / 2, native_width * 0.1f + this.secondI, native_height * 0.1f + this.secondI++), this.twoTexture);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect(Screen.width * 0.450f - this.secondI / 2, Screen.height * 0.400f - this.secondI / 2, Screen.width * 0.1f + this.secondI, Screen.height * 0.1f + this.secondI++), this.twoTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.450f - this.secondI / 2, native_height * 0.400f - this.secondI / 2, native_width * 0.1f + this.secondI, native_height * 0.1f + this.secondI++), this.twoTexture);
 					}
 				}
 				else if(Time.timeSinceLevelLoad > 2 && Time.timeSinceLevelLoad < 3)
 				{
 					if(PlayerPrefs.GetString("DualOn") == "True")
 					{
-						GUI.DrawTexture(new Rect(Screen.width * 0.650f - this.thirdI / 2, Screen.height * 0.400f - this.thirdI / 2, Screen.width * 0.1f + this.thirdI, Screen.height * 0.1f + this.thirdI++), this.oneTexture);
-						GUI.DrawTexture(new Rect(Screen.width * 0.250f - this.thirdI / 2, Screen.height * 0.400f - this.thirdI / 2, Screen.width * 0.1f + this.thirdI, Screen.height * 0.1f + this.thirdI++), this.oneTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.650f - this.thirdI / 2, native_height * 0.400f - this.thirdI / 2, native_width * 0.1f + this.thirdI, native_height * 0.1f + this.thirdI++), this.oneTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.250f - this.thirdI / 2, native_height * 0.400f - this.thirdI / 2, native_width * 0.1f + this.thirdI, native_height * 0.1f + this.thirdI++), this.oneTexture);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect(Screen.width * 0.450f - this.thirdI / 2, Screen.height * 0.400f - this.thirdI / 2, Screen.width * 0.1f + this.thirdI, Screen.height * 0.1f + this.thirdI++), this.oneTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.450f - this.thirdI / 2, native_height * 0.400f - this.thirdI / 2, native_width * 0.1f + this.thirdI, native_height * 0.1f + this.thirdI++), this.oneTexture);
 					}
 				}
 				else if( Time.timeSinceLevelLoad > 3 && Time.timeSinceLevelLoad < 4)
 				{
 					if(PlayerPrefs.GetString("DualOn") == "True")
 					{
-						GUI.DrawTexture(new Rect(Screen.width * 0.650f - this.goI / 2, Screen.height * 0.400f - this.goI / 2, Screen.width * 0.1f + this.goI, Screen.height * 0.1f + this.goI++), this.goTexture);
-						GUI.DrawTexture(new Rect(Screen.width * 0.250f - this.goI / 2, Screen.height * 0.400f - this.goI / 2, Screen.width * 0.1f + this.goI, Screen.height * 0.1f + this.goI++), this.goTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.650f - this.goI / 2, native_height * 0.400f - this.goI / 2, native_width * 0.1f + this.goI, native_height * 0.1f + this.goI++), this.goTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.250f - this.goI / 2, native_height * 0.400f - this.goI / 2, native_width * 0.1f + this.goI, native_height * 0.1f + this.goI++), this.goTexture);
 					}
 					else
 					{
-						GUI.DrawTexture(new Rect(Screen.width * 0.450f - this.goI / 2, Screen.height * 0.400f - this.goI / 2, Screen.width * 0.1f + this.goI, Screen.height * 0.1f + this.goI++), this.goTexture);
+						GUI.DrawTexture(new Rect(native_width * 0.450f - this.goI / 2, native_height * 0.400f - this.goI / 2, native_width * 0.1f + this.goI, native_height * 0.1f + this.goI++), this.goTexture);
 					}
 				}
 				else if(Time.timeSinceLevelLoad > 4 && Time.timeSinceLevelLoad < 5)
@@ -336,9 +336,9 @@ public class GameGUI : MonoBehaviour
 			{
 				// The height keeps the texture's 740:90 proportions. A width of 300 gives a height
 				// of about 36.5.
-				GUI.DrawTexture(new Rect(Screen.width * 0.100f, Screen.height * 0.450f, Screen.width * 0.300f, Screen.width * 0.300f * 90 / 740), this.wrongWayTexture);
+				GUI.DrawTexture(new Rect(native_width * 0.100f, native_height * 0.450f, native_width * 0.300f, native_width * 0.300f * 90 / 740), this.wrongWayTexture);
 
-				GUI.DrawTexture(new Rect(Screen.width * 0.600f, Screen.height * 0.450f, Screen.width * 0.300f, Screen.width * 0.300f * 90 / 740), this.wrongWayTexture);
+				GUI.DrawTexture(new Rect(native_width * 0.600f, native_height * 0.450f, native_width * 0.300f, native_width * 0.300f * 90 / 740), this.wrongWayTexture);
 			}
 		}
 		else

@@ -201,7 +201,7 @@ namespace UnityEngine
 		public static Quaternion identity = new Quaternion();
 	}
 
-	// Only the scale is kept: nothing reads the GUI matrix, and clicks come in GUI units.
+	// Only the scale is kept: the GUI draws through it, and clicks come in GUI units.
 	public struct Matrix4x4
 	{
 		public Vector3 scale;
@@ -339,7 +339,8 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect position, Texture image)
 		{
-			Object.Log($"draw {image.name} {position}");
+			var scale = matrix.scale;
+			Object.Log($"draw {image.name} {new Rect(position.x * scale.x, position.y * scale.y, position.width * scale.x, position.height * scale.y)}");
 		}
 
 		public static bool Button(Rect position, string text, GUIStyle style)

@@ -122,6 +122,13 @@ public class RaceTests
 		Assert.Equal(draws, Play("", $"turn {yaw}", "wait 0.25").Count(e => e.StartsWith("draw wrongWayTexture")));
 	}
 
+	[Fact]
+	public void CountdownAndWrongWayKeepTheirPlaceOnAScreenOtherThan1280x800()
+	{
+		var draws = Play("", "screen 1920 1200", "wait 0.25", "turn 180", "wait 0.25").Where(e => e.StartsWith("draw"));
+		Assert.Equal(new[] { "draw threeTexture (864, 480, 192, 120)", "draw wrongWayTexture (192, 540, 576, 70.054)", "draw wrongWayTexture (1152, 540, 576, 70.054)" }, draws);
+	}
+
 	[Theory]
 	[InlineData("Finish Oil_Drum", "play drumSound")]
 	[InlineData("Finish Tire 2", "play tireSound")]
