@@ -161,7 +161,7 @@ public class GameGUI : MonoBehaviour
 				this.thirdI = 0;
 				this.goI = 0;
 
-				this.pointerX = (float)(Screen.width * 0.01f);
+				this.pointerX = Screen.width * 0.01f;
 				this.pointerY = Screen.height - 167;
 
 
