@@ -393,7 +393,7 @@ public class GameGUI : MonoBehaviour
 	
 	public void DrawPause ()
 	{	
-		GUI.DrawTexture(new Rect(0,207,1280,386), this.pauseBgTexture);
+		GUI.DrawTexture(new Rect(0,207,native_width,386), this.pauseBgTexture);
 		// Resume mirrors the Escape resume path in Update. Restart loads scene 1 and menu loads
 		// scene 0.
 		if( GUI.Button ( new Rect(337, 420, 135, 137), string.Empty, menu_skin.customStyles[6] ))
